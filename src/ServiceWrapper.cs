@@ -13,6 +13,7 @@ namespace KactusDiscovery
         public ServiceWrapper(string valueA, string valueB)
         {
             factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), new EndpointAddress("net.tcp://" + valueA + ":" + valueB + "/"));
+            KnownTypesBehavior.AddTo(factory.Endpoint.Contract);
         }
 
         public T Channel

@@ -4,11 +4,13 @@ using System;
 using System.Linq;
 using System.ServiceModel;
 using System.Threading;
+using KactusDiscovery;
 using Licensing.ServiceReference;
 
 namespace LicenseServer
 {
-    [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single)]
+    // Mono sends a FaultException's own message to the client only with exception detail turned on.
+    [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, IncludeExceptionDetailInFaults = true)]
     public class LicenseServiceStandIn : ILicenseService
     {
         private readonly string[] providers;
@@ -24,7 +26,7 @@ namespace LicenseServer
         public static ServiceHost Open(int port, params string[] providers)
         {
             ServiceHost host = new ServiceHost(new LicenseServiceStandIn(providers));
-            host.AddServiceEndpoint(typeof(ILicenseService), new NetTcpBinding(SecurityMode.None), "net.tcp://localhost:" + port + "/");
+            KnownTypesBehavior.AddTo(host.AddServiceEndpoint(typeof(ILicenseService), new NetTcpBinding(SecurityMode.None), "net.tcp://localhost:" + port + "/").Contract);
             host.Open();
             return host;
         }
