@@ -181,25 +181,25 @@ namespace Tests
         [Fact]
         public void DroppedConnection_ReconnectsOrReports()
         {
-            KNmLiccd[] clients = { Client(), Client(), Client(), Client() };
+            KNmLiccd[] dropped = { Client(), Client(), Client(), Client() };
             object dataOut;
             string error;
-            foreach (KNmLiccd client in clients)
+            foreach (KNmLiccd client in dropped)
             {
                 client.ProgramLogin(new object[] { "admin", "secreto" }, out dataOut, out error);
             }
             service.Host.Close();
             service.Host = LicenseServiceStandIn.Open(service.Port, "Clientes", "Pedidos");
 
-            Assert.Equal(0, clients[0].ProgramLogin(new object[] { "admin", "secreto" }, out dataOut, out error));
+            Assert.Equal(0, dropped[0].ProgramLogin(new object[] { "admin", "secreto" }, out dataOut, out error));
             Assert.NotEmpty(error);
-            Assert.Equal(0, clients[1].Procesar(new object[] { "job" }, out dataOut, out error));
+            Assert.Equal(0, dropped[1].Procesar(new object[] { "job" }, out dataOut, out error));
             Assert.NotEmpty(error);
-            Assert.EndsWith("por favor ingrese nuevamente", Assert.Throws<COMException>(() => clients[2].Generic(new object[] { "x" }, out dataOut)).Message);
+            Assert.EndsWith("por favor ingrese nuevamente", Assert.Throws<COMException>(() => dropped[2].Generic(new object[] { "x" }, out dataOut)).Message);
 
             int recsOut;
             object parameters = DBNull.Value, ownerData = null;
-            COMException ex = Assert.Throws<COMException>(() => clients[3].AS_GetRecords("Clientes", -1, out recsOut, 0, "", ref parameters, ref ownerData));
+            COMException ex = Assert.Throws<COMException>(() => dropped[3].AS_GetRecords("Clientes", -1, out recsOut, 0, "", ref parameters, ref ownerData));
             Assert.Contains("Licencia rechazada", ex.Message);
         }
 
