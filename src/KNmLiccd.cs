@@ -47,7 +47,8 @@ namespace Licensing
         {
             g_valueA = valueA;
             g_valueB = valueB;
-            // Replaces the channel held in com; a channel it replaces is not closed here.
+            // Replaces the channel held in com; a channel it replaces is aborted.
+            if (com != null) ((IClientChannel)com).Abort();
             ServiceWrapper<ILicenseService> factory = new ServiceWrapper<ILicenseService>(valueA, valueB);
             com = factory.Channel;
         }
@@ -79,11 +80,12 @@ namespace Licensing
                 var ob = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
                 if (ob == null) return DBNull.Value; else return ob;
             }
-            catch (TimeoutException)
+            catch (TimeoutException ex)
             {
+                // The service may already have applied the delta, so it is not sent again; the
+                // channel is rebuilt for the next call and the caller gets the error.
                 InicializaServer();
-                var ob = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (ob == null) return DBNull.Value; else return ob;
+                throw new COMException(ex.GetType().FullName + Message);
             }
             catch (Exception ex)
             {
@@ -442,14 +444,11 @@ namespace Licensing
                 pDataOUT = outicio;
                 return resultado;
             }
-            catch (TimeoutException)
+            catch (TimeoutException ex)
             {
+                // The service may already have run the statement, so it is not sent again.
                 InicializaServer();
-                object[] arrDataIn = (object[])pDataIN;
-                object[] outicio;
-                int resultado = com.EjecutarSQL(arrDataIn, out outicio, out pStError);
-                pDataOUT = outicio;
-                return resultado;
+                throw new COMException(ex.GetType().FullName + "  " + Message);
             }
             catch (Exception ex) { throw new COMException(ex.GetType().FullName + "  " + ex.Message); }
         }
