@@ -15,7 +15,7 @@ namespace Licensing
         /// Must be called before any other member, since it creates the service channel used by all
         /// of them.
         /// </summary>
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string host, string port);
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
         int Generic(object pDataIN, out object pDataOUT);
         DateTime BuscarFechaServidor();

@@ -20,8 +20,8 @@ namespace Licensing
         private object g_data_in;
         private object g_data_out;
         private string g_Txterror;
-        private string g_valueA;
-        private string g_valueB;
+        private string g_host;
+        private string g_port;
         #region IAppServer Members
 
         public KNmLiccd()
@@ -36,20 +36,20 @@ namespace Licensing
         /// </summary>
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_host, g_port);
             // A login result of 1 is treated as failure and surfaces the service's error text as a
             // COMException; any other result, including the 0 that ProgramLogin returns when the
             // connection itself fails, lets the retry go ahead.
             if (this.ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1) { throw new COMException(g_Txterror); }
         }
 
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string host, string port)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_host = host;
+            g_port = port;
             // Replaces the channel held in com; a channel it replaces is aborted.
             if (com != null) ((IClientChannel)com).Abort();
-            ServiceWrapper<ILicenseService> factory = new ServiceWrapper<ILicenseService>(valueA, valueB);
+            ServiceWrapper<ILicenseService> factory = new ServiceWrapper<ILicenseService>(host, port);
             com = factory.Channel;
         }
 

@@ -3,16 +3,15 @@ using System.ServiceModel;
 namespace KactusDiscovery
 {
     /// <summary>
-    /// Makes the channel to the app server at net.tcp://{valueA}:{valueB}/, valueA being its host
-    /// and valueB its port.
+    /// Makes the channel to the app server at net.tcp://{host}:{port}/.
     /// </summary>
     public class ServiceWrapper<T>
     {
         private readonly ChannelFactory<T> factory;
 
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string host, string port)
         {
-            factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), new EndpointAddress("net.tcp://" + valueA + ":" + valueB + "/"));
+            factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None), new EndpointAddress("net.tcp://" + host + ":" + port + "/"));
             KnownTypesBehavior.AddTo(factory.Endpoint.Contract);
         }
 
