@@ -323,15 +323,15 @@ namespace Licensing
 
         public int Generic(object pDataIN, out object pDataOUT)
         {
-            object[] g_pDataIn;
+            object[] arrDataIn;
             // DBNull input becomes a one-element array holding an empty string; anything else must
             // already be an object array.
-            if (pDataIN is DBNull) { g_pDataIn = new object[1] { "" }; }
-            else { g_pDataIn = (object[])pDataIN; }
+            if (pDataIN is DBNull) { arrDataIn = new object[1] { "" }; }
+            else { arrDataIn = (object[])pDataIN; }
             try
             {
                 object[] outicio;
-                int resultado = com.Generic(g_pDataIn, out outicio);
+                int resultado = com.Generic(arrDataIn, out outicio);
                 pDataOUT = outicio;
                 return resultado;
             }
