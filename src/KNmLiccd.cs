@@ -289,7 +289,7 @@ namespace Licensing
                 // again with the same data, even if this call fails.
                 g_data_in = p_data_in;
                 object[] inicio = (object[])p_data_in;
-                object[] outicio; ;
+                object[] outicio;
                 int resultado = com.ProgramLogin(inicio, out outicio, out p_txtError);
                 p_data_out = outicio;
                 return resultado;
@@ -357,7 +357,7 @@ namespace Licensing
         }
 
 
-        public System.DateTime BuscarFechaServidor()
+        public DateTime BuscarFechaServidor()
         {
             try { return com.BuscarFechaServidor(); }
             catch (FaultException ex) { throw new COMException(ex.Message); }
@@ -399,8 +399,7 @@ namespace Licensing
             try
             {
                 object[] arrData = (object[])pDataIN;
-                int resultado = com.GenerarRMT(arrData);
-                return resultado;
+                return com.GenerarRMT(arrData);
             }
             catch (FaultException ex) { throw new COMException(ex.Message); }
             catch (CommunicationException ex) { throw new COMException(ex.GetType().FullName + "  " + Message); }
